@@ -27,7 +27,7 @@ namespace Quantum_Otomasyon_Notification
         public bool TetiklemeliGorev;
         public int MailRaporCiktiTuru;
 
-        private static void Logyaz(string NormaLog, bool hata, Exception ex)
+        internal static void Logyaz(string NormaLog, bool hata, Exception ex)
         {
             // One error file and one status file are made per day. For example, 5 March 2024 gives
             // "..._2024_3_5.txt", with no zero padding.
