@@ -64,7 +64,7 @@ static class Tds
                 else if (type == 0x10)
                     LoginAck(reply);
                 else if (type == 0x01)
-                    Run(db, Encoding.Unicode.GetString(request, BitConverter.ToInt32(request), request.Length - BitConverter.ToInt32(request)), new List<(string, object)>(), reply);
+                    Run(db, Encoding.Unicode.GetString(request.AsSpan(BitConverter.ToInt32(request))), new List<(string, object)>(), reply);
                 else if (type == 0x03)
                     Rpc(db, request, reply);
                 else if (type == 0x06)
@@ -99,16 +99,16 @@ static class Tds
 
     static void Send(Stream stream, byte[] reply)
     {
-        const int size = 4096 - 8;
-        for (int offset = 0, id = 1; offset < reply.Length || offset == 0; offset += size, id++)
+        // Packets of at most 4096 bytes; an empty reply is still one packet, marked end of message.
+        int offset = 0, id = 1;
+        do
         {
-            int length = Math.Min(size, reply.Length - offset);
-            bool last = offset + length >= reply.Length;
-            stream.Write(new byte[] { 0x04, (byte)(last ? 1 : 0), (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0, (byte)id, 0 });
+            int length = Math.Min(4096 - 8, reply.Length - offset);
+            bool last = offset + length == reply.Length;
+            stream.Write(new byte[] { 0x04, (byte)(last ? 1 : 0), (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0, (byte)id++, 0 });
             stream.Write(reply, offset, length);
-            if (last)
-                break;
-        }
+            offset += length;
+        } while (offset < reply.Length);
     }
 
     /// <summary>A token whose body is preceded by its length in two bytes.</summary>
