@@ -67,8 +67,11 @@ namespace Quantum_Otomasyon_Notification
                                 {
                                     report.LoadLayout(ac.FileName);
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
+                                    // An unreadable file is shown, and the report goes on with its
+                                    // blank layout as after a cancel.
+                                    FormMesaj.ShowBox(ex.ToString(), "Hata Oluştu", 1000, FormMesaj.MesajTuru.Hata);
                                 }
                             }
                         }

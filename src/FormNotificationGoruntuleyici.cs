@@ -63,6 +63,7 @@ namespace Quantum_Otomasyon_Notification
             }
             catch (Exception ex)
             {
+                FormMesaj.ShowBox(ex.ToString(), "Hata Oluştu", 1000, FormMesaj.MesajTuru.Hata);
             }
         }
       
@@ -74,7 +75,7 @@ namespace Quantum_Otomasyon_Notification
         /// <summary>
         /// Loads the report's parameter rows, builds one SqlCommand for each of the report's three
         /// query texts, and hands all three to the report form chosen by ReportTuru. Any exception
-        /// here ends the run silently, before any form is opened.
+        /// here is shown in a FormMesaj and ends the run before any form is opened.
         /// </summary>
         void MailGonderimineBasla()
         {
@@ -576,6 +577,7 @@ namespace Quantum_Otomasyon_Notification
             }
             catch (Exception ex)
             {
+                FormMesaj.ShowBox(ex.ToString(), "Hata Oluştu", 1000, FormMesaj.MesajTuru.Hata);
             }
         }
 

@@ -126,12 +126,26 @@ namespace Tests
                 form.Show();
                 return form;
             };
-            Assert.AreEqual("Dosyadan dizayn\nDataMember: \n[Table1]\n1\n[data2]\n[data3]\n", Preview(Run(matbu, dialog =>
+            // The dialog gets the layout's path; a FormMesaj is noted and closed.
+            string shown = null;
+            Action<Form> choose = dialog =>
             {
+                if (dialog is FormMesaj)
+                {
+                    shown = dialog.Text + ": " + dialog.Controls.OfType<TextBox>().Single().Text;
+                    dialog.Close();
+                    return;
+                }
                 dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = layout;
                 dialog.AcceptButton.PerformClick();
-            })));
+            };
+            Assert.AreEqual("Dosyadan dizayn\nDataMember: \n[Table1]\n1\n[data2]\n[data3]\n", Preview(Run(matbu, choose)));
             Assert.AreEqual("\nDataMember: \n[Table1]\n1\n[data2]\n[data3]\n", Preview(Run(matbu, dialog => dialog.CancelButton.PerformClick())));
+            Assert.IsNull(shown);
+            // A file that can't be read is shown, and the preview keeps the blank layout.
+            using (new FileStream(layout, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                Assert.AreEqual("\nDataMember: \n[Table1]\n1\n[data2]\n[data3]\n", Preview(Run(matbu, choose)));
+            StringAssert.StartsWith("Hata Oluştu: System.IO.IOException", shown);
         }
 
         [Test]
@@ -167,10 +181,19 @@ namespace Tests
         {
             Rapor(41, 1, 1, bas: "tarih değil");
             Rapor(42, 2, 1);
-            Assert.IsEmpty(Run(41));
-            Assert.IsEmpty(Run(99));
-            Assert.IsEmpty(Run(42));
-            Assert.IsEmpty(Run(0));
+            var shown = new System.Collections.Generic.List<string>();
+            Action<Form> answer = box => { shown.Add(box.Text + ": " + box.Controls.OfType<TextBox>().Single().Text); box.Close(); };
+            Assert.IsEmpty(Run(41, answer));
+            Assert.IsEmpty(Run(99, answer));
+            Assert.IsEmpty(Run(42, answer));
+            Assert.IsEmpty(Run(0, answer));
+            // A failing report lookup is shown too.
+            Sql("ALTER TABLE NotificationRapor RENAME TO NotificationRaporYok");
+            try { Assert.IsEmpty(Run(42, answer)); }
+            finally { Sql("ALTER TABLE NotificationRaporYok RENAME TO NotificationRapor"); }
+            Assert.AreEqual(2, shown.Count, string.Join("\n", shown));
+            StringAssert.StartsWith("Hata Oluştu: System.FormatException", shown[0]);
+            StringAssert.Contains("no such table: NotificationRapor", shown[1]);
         }
 
         [Test]
