@@ -98,6 +98,12 @@ namespace Tests
             }, answer);
         }
 
+        /// <summary>A FormMesaj's title and message.</summary>
+        static string Shown(Form box)
+        {
+            return box.Text + ": " + box.Controls.OfType<TextBox>().Single().Text;
+        }
+
         static string Preview(Form[] opened)
         {
             Assert.AreEqual(1, opened.Length, "one preview window");
@@ -132,7 +138,7 @@ namespace Tests
             {
                 if (dialog is FormMesaj)
                 {
-                    shown = dialog.Text + ": " + dialog.Controls.OfType<TextBox>().Single().Text;
+                    shown = Shown(dialog);
                     dialog.Close();
                     return;
                 }
@@ -167,7 +173,7 @@ namespace Tests
             string shown = null;
             Run(31, box =>
             {
-                shown = box.Text + ": " + box.Controls.OfType<TextBox>().Single().Text;
+                shown = Shown(box);
                 box.Controls.OfType<FlowLayoutPanel>().Single().Controls[0].Select();
                 ((Button)box.Controls.OfType<FlowLayoutPanel>().Single().Controls[0]).PerformClick();
             });
@@ -182,7 +188,7 @@ namespace Tests
             Rapor(41, 1, 1, bas: "tarih değil");
             Rapor(42, 2, 1);
             var shown = new System.Collections.Generic.List<string>();
-            Action<Form> answer = box => { shown.Add(box.Text + ": " + box.Controls.OfType<TextBox>().Single().Text); box.Close(); };
+            Action<Form> answer = box => { shown.Add(Shown(box)); box.Close(); };
             Assert.IsEmpty(Run(41, answer));
             Assert.IsEmpty(Run(99, answer));
             Assert.IsEmpty(Run(42, answer));
