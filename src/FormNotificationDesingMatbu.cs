@@ -39,7 +39,7 @@ namespace Quantum_Otomasyon_Notification
                 txt_file.text_yaz(listYaz, DateTime.Now + " Durum Logu  ,  Durum Detayı :" + NormaLog);
         }
 
-        private void FormReportTestExcel_Load(object sender, EventArgs e)
+        private void FormNotificationDesingMatbu_Load(object sender, EventArgs e)
         {
             try
             {
@@ -220,7 +220,7 @@ namespace Quantum_Otomasyon_Notification
             this.ClientSize = new System.Drawing.Size(229, 91);
             this.Name = "FormReportTestDesing";
             this.Text = "Report Test 2";
-            this.Load += new System.EventHandler(this.FormReportTestExcel_Load);
+            this.Load += new System.EventHandler(this.FormNotificationDesingMatbu_Load);
             this.ResumeLayout(false);
 
         }

@@ -85,7 +85,7 @@ namespace Quantum_Otomasyon_Notification
             this.Controls.Add(this.progressBarControl1);
             this.Name = "FormNotificationGoruntuleyici";
             this.Text = "Rapor Görüntüleyici";
-            this.Load += new System.EventHandler(this.FormMailGonderici_Load);
+            this.Load += new System.EventHandler(this.FormNotificationGoruntuleyici_Load);
             ((System.ComponentModel.ISupportInitialize)(this.progressBarControl1.Properties)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.listBoxControl1)).EndInit();
             this.ResumeLayout(false);

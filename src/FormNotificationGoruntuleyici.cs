@@ -1,4 +1,16 @@
-using System;using System.Collections.Generic;using System.ComponentModel;using System.Data;using System.Drawing;using System.Linq;using System.Text;using System.Threading.Tasks;using System.Windows.Forms;using System.Data.Entity;using System.Data.Sql;using System.Data.SqlClient;using Kutuphanem;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using System.Data.Entity;
+using System.Data.Sql;
+using System.Data.SqlClient;
+using Kutuphanem;
 
 using EvroRel_Otomasyon_Entity;
 using DevExpress.XtraBars;
@@ -28,10 +40,10 @@ namespace Quantum_Otomasyon_Notification
         }
 
         /// <summary>
-        /// Wired to Load in the designer despite its name. It starts the hide timer, records the
-        /// start time and runs the report once per showing of the form.
+        /// Wired to Load in the designer. It starts the hide timer, records the start time and runs
+        /// the report once per showing of the form.
         /// </summary>
-        private void FormMailGonderici_Load(object sender, EventArgs e)
+        private void FormNotificationGoruntuleyici_Load(object sender, EventArgs e)
         {
             timer1.Start();
             // Hiding during Load does not keep the form hidden, because Show makes it visible
