@@ -27,16 +27,16 @@ namespace Quantum_Otomasyon_Notification
         public bool TetiklemeliGorev;
         public int MailRaporCiktiTuru;
 
-        internal static void Logyaz(string NormaLog, bool hata, Exception ex)
+        internal static void Logyaz(string NormalLog, bool hata, Exception ex)
         {
             // One error file and one status file are made per day. For example, 5 March 2024 gives
             // "..._2024_3_5.txt", with no zero padding.
-            string list = Application.StartupPath + "\\MobilRapor\\LogRaporHazirla\\MobilRaporEngine_Log_Error_" + DateTime.Today.Date.Year + "_" + DateTime.Today.Month + "_" + DateTime.Today.Day + ".txt";
-            string listYaz = Application.StartupPath + "\\MobilRapor\\LogRaporHazirla\\MobilRaporEngine_Log_Status_" + DateTime.Today.Date.Year + "_" + DateTime.Today.Month + "_" + DateTime.Today.Day + ".txt";
+            string hataLogDosyasi = Application.StartupPath + "\\MobilRapor\\LogRaporHazirla\\MobilRaporEngine_Log_Error_" + DateTime.Today.Date.Year + "_" + DateTime.Today.Month + "_" + DateTime.Today.Day + ".txt";
+            string durumLogDosyasi = Application.StartupPath + "\\MobilRapor\\LogRaporHazirla\\MobilRaporEngine_Log_Status_" + DateTime.Today.Date.Year + "_" + DateTime.Today.Month + "_" + DateTime.Today.Day + ".txt";
             if (hata)
-                txt_file.text_yaz(list, DateTime.Now + " Hata Logu  ,  Hata Detayı :" + ex);
+                txt_file.text_yaz(hataLogDosyasi, DateTime.Now + " Hata Logu  ,  Hata Detayı :" + ex);
             else
-                txt_file.text_yaz(listYaz, DateTime.Now + " Durum Logu  ,  Durum Detayı :" + NormaLog);
+                txt_file.text_yaz(durumLogDosyasi, DateTime.Now + " Durum Logu  ,  Durum Detayı :" + NormalLog);
         }
 
         private void FormNotificationDesingMatbu_Load(object sender, EventArgs e)
@@ -175,7 +175,7 @@ namespace Quantum_Otomasyon_Notification
         {
             using (OtomasyonSistemleriEntities otomasyonEntities = new OtomasyonSistemleriEntities())
             {
-                var raporEntity = otomasyonEntities.NotificationRapor.Where(reportv => reportv.Id == GelenSorguId).FirstOrDefault();
+                var raporEntity = otomasyonEntities.NotificationRapor.Where(reports => reports.Id == GelenSorguId).FirstOrDefault();
                 // A missing row makes raporEntity null and this line throws, so nothing is saved.
                 // Only a reply of "1", the Kaydet button, writes the layout.
                 string acc = FormMesaj.ShowBox(raporEntity.SorguAdi + "  İsimli Dizayn Değişiklikler Kayıt Edilsinmi ?", "Dikkat ?", 100, Color.Red, "Kaydet", "İptal", FormMesaj.MesajTuru.Soru);

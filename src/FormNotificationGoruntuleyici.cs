@@ -61,7 +61,7 @@ namespace Quantum_Otomasyon_Notification
                     {
                         // FirstOrDefault gives null when no row has this id, which the next check
                         // handles.
-                        aktifrapor = context.NotificationRapor.Where(eng => eng.Id == GelenMobilRaporId).FirstOrDefault();
+                        aktifrapor = context.NotificationRapor.Where(rapor => rapor.Id == GelenMobilRaporId).FirstOrDefault();
                         if (aktifrapor != null)
                         {
                             // Runs while this context is still open, but MailGonderimineBasla
@@ -98,7 +98,7 @@ namespace Quantum_Otomasyon_Notification
                 {
                     // This is a query, not a list. Each of the three loops below calls ToList, so
                     // the parameter rows are read from the database three times, once per command.
-                    var tumc = context.NotificationRaporParametre.Where(eng => eng.SorguRaporId == aktifrapor.Id);
+                    var parametreler = context.NotificationRaporParametre.Where(parametre => parametre.SorguRaporId == aktifrapor.Id);
                     #region RaporSorgusu
                     // The command is built with no Connection. The receiving form has to attach
                     // one before executing it.
@@ -107,7 +107,7 @@ namespace Quantum_Otomasyon_Notification
                     // 0 means no time limit for these commands, so a long report query is never
                     // cut off by the client.
                     tcmd.CommandTimeout = 0;
-                    foreach (var c in tumc.ToList())
+                    foreach (var c in parametreler.ToList())
                     {
                         #region Tüm Parametreleri Buldur Dön
                         string FieldName = c.Name;
@@ -274,7 +274,7 @@ namespace Quantum_Otomasyon_Notification
                     SqlCommand acmd = new SqlCommand();
                     acmd.CommandText = aktifrapor.Sorgu2;
                     acmd.CommandTimeout = 0;
-                    foreach (var c in tumc.ToList())
+                    foreach (var c in parametreler.ToList())
                     {
                         #region Tüm Parametreleri Buldur Dön
                         string FieldName = c.Name;
@@ -412,7 +412,7 @@ namespace Quantum_Otomasyon_Notification
                     SqlCommand dcmd = new SqlCommand();
                     dcmd.CommandText = aktifrapor.Sorgu3;
                     dcmd.CommandTimeout = 0;
-                    foreach (var c in tumc.ToList())
+                    foreach (var c in parametreler.ToList())
                     {
                         #region Tüm Parametreleri Buldur Dön
                         string FieldName = c.Name;
