@@ -31,8 +31,8 @@ namespace Quantum_Otomasyon_Notification
         {
             // One error file and one status file are made per day. For example, 5 March 2024 gives
             // "..._2024_3_5.txt", with no zero padding.
-            string hataLogDosyasi = Application.StartupPath + "\\MobilRapor\\LogRaporHazirla\\MobilRaporEngine_Log_Error_" + DateTime.Today.Date.Year + "_" + DateTime.Today.Month + "_" + DateTime.Today.Day + ".txt";
-            string durumLogDosyasi = Application.StartupPath + "\\MobilRapor\\LogRaporHazirla\\MobilRaporEngine_Log_Status_" + DateTime.Today.Date.Year + "_" + DateTime.Today.Month + "_" + DateTime.Today.Day + ".txt";
+            string hataLogDosyasi = Application.StartupPath + "\\MobilRapor\\LogRaporHazirla\\MobilRaporEngine_Log_Error_" + DateTime.Today.Year + "_" + DateTime.Today.Month + "_" + DateTime.Today.Day + ".txt";
+            string durumLogDosyasi = Application.StartupPath + "\\MobilRapor\\LogRaporHazirla\\MobilRaporEngine_Log_Status_" + DateTime.Today.Year + "_" + DateTime.Today.Month + "_" + DateTime.Today.Day + ".txt";
             if (hata)
                 txt_file.text_yaz(hataLogDosyasi, DateTime.Now + " Hata Logu  ,  Hata Detayı :" + ex);
             else

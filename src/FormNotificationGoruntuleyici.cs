@@ -111,7 +111,6 @@ namespace Quantum_Otomasyon_Notification
                     {
                         #region Tüm Parametreleri Buldur Dön
                         string FieldName = c.Name;
-                        string MyCaption = c.Caption;
                         string controltype = c.Type;
                         string PeriodInfo = c.Deger;
                         // Rows with an empty Name are skipped. Every other row is added to this
@@ -130,19 +129,19 @@ namespace Quantum_Otomasyon_Notification
                                     // DateTime.Today already has a zero time part. A run at 14:30
                                     // sends that same day at 00:00, and "Y" and "D" send the day
                                     // after and the day before at 00:00.
-                                    tcmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.Date;
+                                    tcmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today;
                                     #endregion Bugun
                                 }
                                 else if (PeriodInfo == "Y")
                                 {
                                     #region Yarın
-                                    tcmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.Date.AddDays(1);
+                                    tcmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.AddDays(1);
                                     #endregion Yarın
                                 }
                                 else if (PeriodInfo == "D")
                                 {
                                     #region Dun
-                                    tcmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.Date.AddDays(-1);
+                                    tcmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.AddDays(-1);
                                     #endregion Dun
                                 }
                                 else if (PeriodInfo == "H1")
@@ -278,7 +277,6 @@ namespace Quantum_Otomasyon_Notification
                     {
                         #region Tüm Parametreleri Buldur Dön
                         string FieldName = c.Name;
-                        string MyCaption = c.Caption;//Parametre Caption 
                         string controltype = c.Type;
                         string PeriodInfo = c.Deger;
                         if (FieldName != "")
@@ -290,19 +288,19 @@ namespace Quantum_Otomasyon_Notification
                                 if (PeriodInfo == "B")
                                 {
                                     #region Bugun
-                                    acmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.Date;
+                                    acmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today;
                                     #endregion Bugun
                                 }
                                 else if (PeriodInfo == "Y")
                                 {
                                     #region Yarın
-                                    acmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.Date.AddDays(1);
+                                    acmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.AddDays(1);
                                     #endregion Yarın
                                 }
                                 else if (PeriodInfo == "D")
                                 {
                                     #region Dun
-                                    acmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.Date.AddDays(-1);
+                                    acmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.AddDays(-1);
                                     #endregion Dun
                                 }
                                 else if (PeriodInfo == "H1")
@@ -416,7 +414,6 @@ namespace Quantum_Otomasyon_Notification
                     {
                         #region Tüm Parametreleri Buldur Dön
                         string FieldName = c.Name;
-                        string MyCaption = c.Caption;//Parametre Caption 
                         string controltype = c.Type;
                         string PeriodInfo = c.Deger;
                         if (FieldName != "")
@@ -428,19 +425,19 @@ namespace Quantum_Otomasyon_Notification
                                 if (PeriodInfo == "B")
                                 {
                                     #region Bugun
-                                    dcmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.Date;
+                                    dcmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today;
                                     #endregion Bugun
                                 }
                                 else if (PeriodInfo == "Y")
                                 {
                                     #region Yarın
-                                    dcmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.Date.AddDays(1);
+                                    dcmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.AddDays(1);
                                     #endregion Yarın
                                 }
                                 else if (PeriodInfo == "D")
                                 {
                                     #region Dun
-                                    dcmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.Date.AddDays(-1);
+                                    dcmd.Parameters.Add("@" + FieldName, SqlDbType.DateTime).Value = DateTime.Today.AddDays(-1);
                                     #endregion Dun
                                 }
                                 else if (PeriodInfo == "H1")
